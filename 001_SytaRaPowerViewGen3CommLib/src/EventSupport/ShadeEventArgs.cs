@@ -4,6 +4,11 @@ using SytaRa.PowerViewGen3.CommLib.Models;
 namespace SytaRa.PowerViewGen3.CommLib.EventSupport
 {
     /// <summary>
+    /// Handles shade events
+    /// </summary>
+    public delegate void ShadeEventHandler(object sender, ShadeEventArgs args);
+
+    /// <summary>
     /// Defines method parameters for shade events
     /// </summary>
     public class ShadeEventArgs : GenericEventArgs<ShadeInfo>

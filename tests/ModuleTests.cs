@@ -25,8 +25,7 @@ namespace Tests
             Assert.Equal(3, program.Shades[21].m_AnalogOutputList[7].Value);
             Assert.Equal(1, program.Shades[21].m_DigitalOutputList[0].Value);
             Assert.Contains("GET /home/id", Requests);
-            Assert.Contains("GET /home/scenes/active", Requests);
-            WaitFor(() => Requests.Contains("GET /home/events"));
+            WaitFor(() => Requests.Contains("GET /home/scenes/active") && Requests.Contains("GET /home/events"));
 
             // A module that starts after the lists came still gets them.
             program.AddShade(22);

@@ -192,12 +192,13 @@ namespace SytaRa.PowerViewGen3.CommLib.Models
         }
         /// <summary>
         /// Always replaces the caller's reference with a new instance and leaves the object it
-        /// pointed to untouched. ID is not copied, so the copy keeps the constructor's 0.
+        /// pointed to untouched.
         /// </summary>
         public void Copy(ref ShadeInfo info)
         {
             info = new ShadeInfo();
 
+            info.ID = ID;
             info.Name = Name;
             info.Online = Online;
             info.Moving = Moving;

@@ -30,7 +30,7 @@ namespace SytaRa.PowerViewGen3.CommLib.Utilites
         {
             // Dividing by 100 maps Crestron 0..100 onto 0..1, so 50 becomes 0.5; values above 100
             // give results above 1 and are not clamped.
-            return (float)value/CrestronMaxValue;
+            return value/CrestronMaxValue;
         }
 
         /// <summary>
@@ -45,9 +45,7 @@ namespace SytaRa.PowerViewGen3.CommLib.Utilites
              {
                 // The cast truncates toward zero, so 0.567 gives 56 and not 57; values outside the
                 // 16-bit range are not clamped here.
-                UInt16 result = (UInt16) (value*CrestronMaxValue);
-
-                return result;
+                return (UInt16) (value*CrestronMaxValue);
             }
 
             return 0;
@@ -60,9 +58,7 @@ namespace SytaRa.PowerViewGen3.CommLib.Utilites
         public static UInt16 ConvertToCrestron(float value)
         {
             // Same truncating conversion as the nullable overload, for example 0.999 gives 99.
-            UInt16 result = (UInt16)(value * CrestronMaxValue);
-
-            return result;
+            return (UInt16)(value * CrestronMaxValue);
         }
 
     }
